@@ -476,6 +476,7 @@ namespace Host
 			sc.bossGunship = Prefab(e);
 
 			e = Enemy("BossJet", "BossJet", hit, death, 3f, "Box009");
+			e.collider.center = new Vector3(0, 2, 0);
 			BossJetBehavior bj = e.AddComponent<BossJetBehavior>();
 			bj.shotBolt = bolt;
 			bj.shotMissile = rocket;

@@ -65,11 +65,12 @@ namespace Host
 			if (button == null) return "no enabled button " + what;
 			GUI.PressButton(button.number);
 			Engine.Step(Engine.FixedStep);
+			// One more frame draws the screen that the press opened.
 			Engine.Step(Engine.FixedStep);
 			return string.Empty;
 		}
 
-		/// <summary>The finger goes down on the slider in one frame and up in the next.</summary>
+		/// <summary>The finger goes down on the slider in one frame and up in the next; one more frame redraws.</summary>
 		string Slide(string what)
 		{
 			string[] args = what.Split(' ');
@@ -80,6 +81,7 @@ namespace Host
 			GUI.SetSlider(slider.number, Number(args[1]));
 			Engine.Step(Engine.FixedStep);
 			Input.SetFinger(null);
+			Engine.Step(Engine.FixedStep);
 			Engine.Step(Engine.FixedStep);
 			return string.Empty;
 		}

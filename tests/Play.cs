@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.Json;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -16,9 +17,9 @@ public sealed class Play
 	public readonly string Folder;
 	public readonly Session Session;
 
-	public Play(string save = null, int seed = 1)
+	public Play(string save = null, int seed = 1, string folder = null)
 	{
-		Folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Folder = folder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(Folder);
 		Environment.SetEnvironmentVariable(Application.DataPathVariable, Folder);
 		if (save != null) File.WriteAllText(SaveFile, save);
@@ -26,9 +27,22 @@ public sealed class Play
 		UnityEngine.Random.seed = seed;
 	}
 
+	/// <summary>The next start of the game, with the same save folder.</summary>
+	public Play Restart() { return new Play(null, 1, Folder); }
+
+	/// <summary>A save file with the screen size and options filled in.</summary>
+	public static string Save(string fields)
+	{
+		return "{\"ow\":720,\"oh\":1280,\"o_up\":5,\"o_rf\":1,\"o_sf\":false," + fields + "}";
+	}
+
 	public string SaveFile { get { return Path.Combine(Folder, "savegame.dat"); } }
 
-	public string Saved { get { return File.ReadAllText(SaveFile); } }
+	public JsonElement Saved(string key)
+	{
+		using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(SaveFile)))
+			return doc.RootElement.GetProperty(key).Clone();
+	}
 
 	public string Do(params string[] commands)
 	{
@@ -39,7 +53,11 @@ public sealed class Play
 
 	public string Screen { get { return Do("screen"); } }
 
+	public string[] Labels { get { return GUI.Drawn.Where(d => d.kind == "label").Select(d => d.text).ToArray(); } }
+
 	public Drawn Button(string text) { return GUI.Drawn.FirstOrDefault(d => d.kind == "button" && d.text == text); }
+
+	public Drawn Texture(string name) { return GUI.Drawn.FirstOrDefault(d => d.kind == "texture" && d.text == name); }
 
 	/// <summary>From the hangar's main menu into a level: Play, the level's button, takeoff.</summary>
 	public void StartLevel(string button)
@@ -48,8 +66,24 @@ public sealed class Play
 		Assert.Equal(1, Engine.LoadedLevel);
 	}
 
-	public static string Save(string fields)
+	/// <summary>Holds the finger on the lower half of the screen until the intro is over.</summary>
+	public void Fly()
 	{
-		return "{\"ow\":720,\"oh\":1280,\"o_up\":5,\"o_rf\":1,\"o_sf\":false,\"p_ul\":1," + fields + "}";
+		Do("touch 360 300");
+		while (GameValues.gv.levelStage == 0) Engine.Step(Engine.FixedStep);
+		Engine.Step(Engine.FixedStep);
 	}
+
+	public static GameObject Spawn(GameObject prefab, float x, float z)
+	{
+		Quaternion facing = Quaternion.identity;
+		facing.y += 180;
+		return (GameObject)UnityEngine.Object.Instantiate(prefab, new Vector3(x, 0, z), facing);
+	}
+
+	public static GameObject Player { get { return GameObject.FindGameObjectWithTag("Player"); } }
+
+	public static PlayerController Ship { get { return Player.GetComponent<PlayerController>(); } }
+
+	public static int Count(string tag) { return GameObject.FindGameObjectsWithTag(tag).Length; }
 }

@@ -8,7 +8,9 @@ namespace UnityEngine
 	public class Object
 	{
 		internal bool destroyed;
-		public string name;
+		string ownName;
+
+		public virtual string name { get { return ownName; } set { ownName = value; } }
 
 		/// <summary>A destroyed object equals null, as in Unity.</summary>
 		public static bool operator ==(Object a, Object b)
@@ -127,6 +129,7 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
