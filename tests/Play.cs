@@ -57,7 +57,7 @@ public sealed class Play
 
 	public Drawn Button(string text) { return GUI.Drawn.FirstOrDefault(d => d.kind == "button" && d.text == text); }
 
-	public Drawn Texture(string name) { return GUI.Drawn.FirstOrDefault(d => d.kind == "texture" && d.text == name); }
+	public static Drawn Texture(string name) { return GUI.Drawn.FirstOrDefault(d => d.kind == "texture" && d.text == name); }
 
 	/// <summary>From the hangar's main menu into a level: Play, the level's button, takeoff.</summary>
 	public void StartLevel(string button)
@@ -72,6 +72,14 @@ public sealed class Play
 		Do("touch 360 300");
 		while (GameValues.gv.levelStage == 0) Engine.Step(Engine.FixedStep);
 		Engine.Step(Engine.FixedStep);
+	}
+
+	/// <summary>Play without waves: the spawner stops and the level goes straight to stage 1.</summary>
+	public void Quiet()
+	{
+		SpawnController.sc.enabled = false;
+		GameValues.gv.levelStage = 1;
+		Do("touch 360 300", "wait 0.04");
 	}
 
 	public static GameObject Spawn(GameObject prefab, float x, float z)
