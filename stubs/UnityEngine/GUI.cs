@@ -48,7 +48,6 @@ namespace UnityEngine
 	{
 		public GUIStyle label = new GUIStyle();
 		public GUIStyle button = new GUIStyle();
-		public GUIStyle box = new GUIStyle();
 		public GUIStyle horizontalSlider = new GUIStyle();
 		public GUIStyle horizontalSliderThumb = new GUIStyle();
 	}

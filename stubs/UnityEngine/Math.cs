@@ -105,8 +105,6 @@ namespace UnityEngine
 			return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
 		}
 
-		public static Quaternion Euler(Vector3 e) { return Euler(e.x, e.y, e.z); }
-
 		internal Quaternion Normalized()
 		{
 			float m = (float)Math.Sqrt(x * x + y * y + z * z + w * w);
@@ -134,7 +132,6 @@ namespace UnityEngine
 				}
 				return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
 			}
-			set { this = Euler(value); }
 		}
 
 		static float Wrap(float a)
@@ -144,13 +141,12 @@ namespace UnityEngine
 			return a >= 360f ? 0 : a;
 		}
 
-		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
-
-		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
+		/// <summary>Faces forward with y up.</summary>
+		public static Quaternion LookRotation(Vector3 forward)
 		{
 			if (forward.sqrMagnitude < 1e-12f) return identity;
 			Vector3 f = forward.normalized;
-			Vector3 r = Vector3.Cross(upwards, f);
+			Vector3 r = Vector3.Cross(Vector3.up, f);
 			if (r.sqrMagnitude < 1e-12f) r = Vector3.Cross(Vector3.forward, f);
 			r = r.normalized;
 			Vector3 u = Vector3.Cross(f, r);

@@ -153,7 +153,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 	}
 
-	public sealed class Transform : Component, IEnumerable
+	public sealed class Transform : Component
 	{
 		Vector3 localPos;
 		Quaternion localRot = Quaternion.identity;
@@ -199,7 +199,7 @@ namespace UnityEngine
 			set { value = value.Normalized(); localRot = parentT == null ? value : (Quaternion.Inverse(parentT.rotation) * value).Normalized(); }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
@@ -227,7 +227,6 @@ namespace UnityEngine
 
 		public Transform GetChild(int index) { return children[index]; }
 		public int childCount { get { return children.Count; } }
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
