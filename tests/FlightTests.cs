@@ -7,7 +7,7 @@ public class FlightTests
 	[Fact]
 	public void TheShipFliesInFollowsTheFingerAndPausesWhenItLifts()
 	{
-		Play play = new Play(Play.Save("\"p_ul\":1,\"o_up\":0"));
+		Play play = new Play(Play.Save("\"p_ul\":1,\"o_up\":2"));
 		play.StartLevel("Beach 1");
 		Assert.True(Play.Player.transform.position.z < -7.5f);
 		play.Do("wait 2.5");
@@ -20,9 +20,9 @@ public class FlightTests
 		Vector3 ship = Play.Player.transform.position;
 		Assert.Equal(Camera.main.transform.position.x + 3.61f, ship.x, 1);
 		Assert.Equal(0.3f * ship.x, Camera.main.transform.position.x, 1);
-		Assert.Equal(-6.13f, ship.z, 1);
+		Assert.Equal(-6.13f + 2 * 0.7f, ship.z, 1);
 		play.Do("touch 719 300", "wait 1");
-		Assert.Equal(5f + 0.12f * (-6.13f + 9f), Play.Player.transform.position.x, 1);
+		Assert.Equal(5f + 0.12f * (-4.73f + 9f), Play.Player.transform.position.x, 1);
 
 		play.Do("release", "wait 0.5");
 		Assert.Equal(0f, Time.timeScale);
