@@ -43,8 +43,6 @@ namespace UnityEngine
 		public Vector3 center;
 		public Vector3 size = new Vector3(1, 1, 1);
 
-		internal Rigidbody body { get { return GetComponent<Rigidbody>(); } }
-
 		internal bool Active { get { return enabled && !destroyed && gameObject.activeInHierarchy && !gameObject.isPrefab; } }
 
 		internal void Bounds(out Vector3 min, out Vector3 max)
@@ -100,6 +98,7 @@ namespace UnityEngine
 			foreach (Rigidbody body in Engine.FindAll<Rigidbody>()) body.Integrate(dt);
 
 			List<Collider> colliders = Engine.FindAll<Collider>().FindAll(c => c.Active);
+			List<bool> bodies = colliders.ConvertAll(c => c.GetComponent<Rigidbody>() != null);
 			HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
 			for (int i = 0; i < colliders.Count; i++)
 			{
@@ -108,7 +107,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < colliders.Count; j++)
 				{
 					Collider b = colliders[j];
-					if (!(a.isTrigger || b.isTrigger) || (a.body == null && b.body == null) || a.gameObject == b.gameObject) continue;
+					if (!(a.isTrigger || b.isTrigger) || !(bodies[i] || bodies[j]) || a.gameObject == b.gameObject) continue;
 					b.Bounds(out Vector3 bmin, out Vector3 bmax);
 					if (amin.x <= bmax.x && bmin.x <= amax.x && amin.y <= bmax.y && bmin.y <= amax.y && amin.z <= bmax.z && bmin.z <= amax.z)
 						now.Add(new KeyValuePair<Collider, Collider>(a, b));
