@@ -51,13 +51,13 @@ namespace Host
 
 		static Font Font(string name) { return new Font { name = name }; }
 
-		static T Body<T>(GameObject go, float size) where T : Component, new()
+		/// <summary>A trigger box of the given size; with a body the object moves by its velocity.</summary>
+		static void Trigger(GameObject go, Vector3 size, bool body)
 		{
-			go.AddComponent<Rigidbody>();
+			if (body) go.AddComponent<Rigidbody>();
 			Collider c = go.AddComponent<Collider>();
 			c.isTrigger = true;
-			c.size = new Vector3(size, size, size);
-			return go.AddComponent<T>();
+			c.size = size;
 		}
 
 		static GameObject Holder<T>(string name) where T : Component, new()
@@ -270,15 +270,11 @@ namespace Host
 			Enemies(sc, hit, death, enemyBolt, enemyRocket);
 
 			GameObject boundary = Make("Boundary", "Boundary", null, new Vector3(0, 0, 2));
-			Collider area = boundary.AddComponent<Collider>();
-			area.isTrigger = true;
-			area.size = new Vector3(30, 12, 40);
+			Trigger(boundary, new Vector3(30, 12, 40), false);
 			boundary.AddComponent<DestroyByBoundary>();
 
 			GameObject ground = Make("Ground", "Boundary_Ground", null, new Vector3(0, -4, 2));
-			Collider floor = ground.AddComponent<Collider>();
-			floor.isTrigger = true;
-			floor.size = new Vector3(60, 2, 80);
+			Trigger(ground, new Vector3(60, 2, 80), false);
 		}
 
 		static GameObject Explosion(string name, float lifeTime)
@@ -293,10 +289,7 @@ namespace Host
 		{
 			GameObject s = Make(name, tag);
 			Part(s, name + "_mesh");
-			s.AddComponent<Rigidbody>();
-			Collider c = s.AddComponent<Collider>();
-			c.isTrigger = true;
-			c.size = new Vector3(0.3f, 0.3f, 0.6f);
+			Trigger(s, new Vector3(0.3f, 0.3f, 0.6f), true);
 			return Prefab(s);
 		}
 
@@ -337,9 +330,7 @@ namespace Host
 			Part(p, "ship_body");
 			PlayerController pc = p.AddComponent<PlayerController>();
 			p.AddComponent<LineRenderer>();
-			Collider c = p.AddComponent<Collider>();
-			c.isTrigger = true;
-			c.size = new Vector3(1.6f, 1f, 1.6f);
+			Trigger(p, new Vector3(1.6f, 1f, 1.6f), false);
 			pc.boundary = new Boundary { xMin = -5, xMax = 5, zMin = -9, zMax = 9 };
 			pc.explosionHit = hit;
 			pc.explosionDeath = death;
@@ -376,10 +367,7 @@ namespace Host
 			cb.explosionDeath = death;
 			cb.explosionGroundHit = death;
 			cb.playerExplosion = death;
-			e.AddComponent<Rigidbody>();
-			Collider c = e.AddComponent<Collider>();
-			c.isTrigger = true;
-			c.size = new Vector3(size, size, size);
+			Trigger(e, new Vector3(size, size, size), true);
 			foreach (string part in parts)
 			{
 				GameObject parent = e;
