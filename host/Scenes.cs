@@ -373,7 +373,10 @@ namespace Host
 				GameObject parent = e;
 				string[] path = part.Split('/');
 				for (int i = 0; i < path.Length - 1; i++)
-					parent = parent.transform.FindChild(path[i]) != null ? parent.transform.FindChild(path[i]).gameObject : Make(path[i], null, parent);
+				{
+					Transform child = parent.transform.FindChild(path[i]);
+					parent = child != null ? child.gameObject : Make(path[i], null, parent);
+				}
 				Part(parent, path[path.Length - 1], 2);
 			}
 			return e;

@@ -2,7 +2,6 @@
 // animation events, renderers, meshes, JSON and logging.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text;
@@ -277,17 +276,15 @@ namespace UnityEngine
 	/// <summary>Public fields of plain classes to and from JSON.</summary>
 	public static class JsonUtility
 	{
+		static readonly JsonSerializerOptions options = new JsonSerializerOptions { NumberHandling = System.Text.Json.Serialization.JsonNumberHandling.AllowNamedFloatingPointLiterals };
+
 		public static string ToJson(object obj)
 		{
 			StringBuilder sb = new StringBuilder("{");
 			foreach (FieldInfo f in obj.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 			{
 				if (sb.Length > 1) sb.Append(',');
-				sb.Append(JsonSerializer.Serialize(f.Name)).Append(':');
-				object v = f.GetValue(obj);
-				if (v is float fl) sb.Append(fl.ToString("R", CultureInfo.InvariantCulture));
-				else if (v is bool b) sb.Append(b ? "true" : "false");
-				else sb.Append(JsonSerializer.Serialize(v));
+				sb.Append(JsonSerializer.Serialize(f.Name)).Append(':').Append(JsonSerializer.Serialize(f.GetValue(obj), f.FieldType, options));
 			}
 			return sb.Append('}').ToString();
 		}
@@ -304,7 +301,7 @@ namespace UnityEngine
 					T obj = (T)Activator.CreateInstance(typeof(T), true);
 					foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public))
 						if (doc.RootElement.TryGetProperty(f.Name, out JsonElement v))
-							f.SetValue(obj, v.Deserialize(f.FieldType, new JsonSerializerOptions { NumberHandling = System.Text.Json.Serialization.JsonNumberHandling.AllowNamedFloatingPointLiterals }));
+							f.SetValue(obj, v.Deserialize(f.FieldType, options));
 					return obj;
 				}
 			}
