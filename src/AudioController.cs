@@ -83,7 +83,7 @@ public class AudioController : MonoBehaviour
 		audioEnemyExplosion0pu2 = makeAudioPitch (clipEnemyExplosion0, volExplosion, 1.2f);
 		audioEnemyExplosion0pu3 = makeAudioPitch (clipEnemyExplosion0, volExplosion, .8f);
 		audioEnemyExplosion0pu4 = makeAudioPitch (clipEnemyExplosion0, volExplosion, .7f);
-		AudioEnemyRocketHit0 = makeAudioPitch (clipEnemyExplosion0, volExplosion * .6f, 1.3f);
+		AudioEnemyRocketHit0 = makeAudioPitch (clipEnemyRocketHit0, volExplosion * .6f, 1.3f);
 		audioEnemyShoot = makeAudioPitch (clipEnemyShoot, .18f * vs, .95f);
 		audioCharge = makeAudioPitch (clipCharge, 1f * vs, 1.57f);
 		audioPlayerHit0 = makeAudioPitch (clipPlayerHit0, .9f, 1.1f);
@@ -241,10 +241,9 @@ public class AudioController : MonoBehaviour
 		next.volume = 0;
 		next.Play ();
 		for (int i=0; i<steps; i++) {
-			// The last step leaves the new track at (steps-1)/steps of its target, e.g. 29/30; it
-			// never reaches full volume.
+			// The last step brings the new track to its full target volume.
 			old.volume = ((float)steps - i) / steps * oldTV;
-			next.volume = (i) / (float)steps * nextTV;
+			next.volume = (i + 1) / (float)steps * nextTV;
 			yield return new WaitForSeconds (timeStep);
 		}
 		old.Stop ();

@@ -263,14 +263,16 @@ public class BossAK5Behavior : MonoBehaviour
 		if (finalExplosionTime == -1) {
 			finalExplosionTime = Time.time + deathSequenceTime;
 		}
+		if (Time.time < finalExplosionTime) return;
 		// play sound
 		cb.deathSound ();
-		// Everything after death happens in one call: sound, boss death handling with 2, explosion
-		// and removal.
+		// Once the death sequence time is over, everything happens in one call: sound, boss death
+		// handling with 2, explosion and removal.
 		cb.handleBossDeath (2);
 		// make explosion fx
 		Instantiate (explosionBoss, explosionPoint.transform.position, Quaternion.identity);
-		// kill object
+		// kill object; disabled so a further physics step before the removal does not repeat this
+		enabled = false;
 		Destroy (this.gameObject);
 	}
 

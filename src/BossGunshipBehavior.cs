@@ -238,13 +238,15 @@ public class BossGunshipBehavior : MonoBehaviour
 		if (finalExplosionTime == -1) {
 			finalExplosionTime = Time.time + deathSequenceTime;
 		}
+		if (Time.time < finalExplosionTime) return;
 		// play sound
 		cb.deathSound();
 		// The gunship reports 0 here where AK5 passes 2.
 		cb.handleBossDeath (0);
 		// make explosion fx
 		Instantiate (explosionBoss, explosionPoints [0].transform.position, Quaternion.identity);
-		// kill object
+		// kill object; disabled so a further physics step before the removal does not repeat this
+		enabled = false;
 		Destroy (this.gameObject);
 	}
 

@@ -234,6 +234,8 @@ public class BossJetBehavior : MonoBehaviour {
 		cb.handleBossDeath(1);
 		
 		Instantiate(explosionBoss, explosionPoint.transform.position, Quaternion.identity);
+		// disabled so a further physics step before the removal does not repeat this
+		enabled = false;
 		Destroy(this.gameObject);
 	}
 	

@@ -276,7 +276,7 @@ public class GameMenu : MonoBehaviour {
 		{
 			// Uses topBannerRect from the previous frame, so the loading box follows the last
 			// drawn banner.
-			bgRect = new Rect (topBannerRect.xMin, topBannerRect.yMin - globalPadding, topBannerRect.width, topBannerRect.height + 2 * globalPadding);
+			bgRect = new Rect (topBannerRect.xMin, topBannerRect.yMin - mif (h, globalPadding), topBannerRect.width, topBannerRect.height + 2 * mif (h, globalPadding));
 		}
 		else
 		{
@@ -702,7 +702,7 @@ public class GameMenu : MonoBehaviour {
 
 		if(Input.touchCount > 0)
 		{
-			if(sliderRect.Contains(Input.GetTouch(0).position))
+			if(sliderRect.Contains(new Vector2(Input.GetTouch(0).position.x, h-Input.GetTouch(0).position.y)))
 			{
 				ptws = true;
 			}			
@@ -806,7 +806,7 @@ public class GameMenu : MonoBehaviour {
 		
 		if(Input.touchCount > 0)
 		{
-			if(sliderRect.Contains(Input.GetTouch(0).position))
+			if(sliderRect.Contains(new Vector2(Input.GetTouch(0).position.x, h-Input.GetTouch(0).position.y)))
 			{
 				ptws2 = true;
 			}			

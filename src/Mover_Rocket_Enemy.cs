@@ -110,7 +110,7 @@ public class Mover_Rocket_Enemy : MonoBehaviour
 			currentSpeed = currentSpeed + rocketAcceleration;
 		}
 
-		Mathf.Clamp(currentSpeed, 0, rocketAcceleration);
+		currentSpeed = Mathf.Clamp(currentSpeed, 0, rocketSpeed);
 		rigidbody.velocity = v * currentSpeed;
 	}
 

@@ -599,6 +599,8 @@ void UpdateLength(bool peak)
 {
     if (peak) ac.playCharge();
     RaycastHit[] hits = Physics.RaycastAll(myTransform.position, myTransform.forward, maxLength);
+    // RaycastAll returns hits in no set order; nearest first, so the beam stops at the first enemy.
+    System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
     for (int i = 0; i < hits.Length; i++)
     {
         // Enemy bolts let the laser pass through. Other enemy-tagged colliders, bosses and suicide
@@ -920,9 +922,17 @@ private void OnTriggerEnter(Collider other)
 
 private void OnTriggerStay(Collider other)
 {
-    if (other.tag.StartsWith("Boss"))
+    // As on entry: no hits during the win sequence, and the ship dies at 0.
+    if (GameValues.gv.levelStage != -2 && other.tag.StartsWith("Boss"))
     {
         lessHealth(3);
+        if (health <= 0)
+        {
+            Instantiate(explosionDeath, other.transform.position, other.transform.rotation);
+            GameValues.gv.levelStage = -1;
+            GameOverlay.go.playerDeath();
+            Destroy(gameObject);
+        }
     }
 }
 

@@ -53,6 +53,16 @@ public class DamageTests
 		for (int i = 0; i < 5; i++) Engine.Step(Engine.FixedStep);
 		Assert.True(Play.Ship.health <= 305 - 10 - 15);
 		Assert.Equal(1, Play.Count("BossGunship"));
+
+		GameValues.gv.levelStage = -2;
+		int health = Play.Ship.health;
+		Engine.Step(Engine.FixedStep);
+		Assert.Equal(health, Play.Ship.health);
+		GameValues.gv.levelStage = 1;
+		Play.Ship.health = 3;
+		Engine.Step(Engine.FixedStep);
+		Assert.Null(Play.Player);
+		Assert.Equal(-1, GameValues.gv.levelStage);
 	}
 
 	[Fact]

@@ -44,6 +44,7 @@ public class LevelEndTests
 		Assert.Equal(-1, Volume("music_roundone"));
 
 		Kill(play, boss);
+		play.Do("wait 2");
 		Assert.True(boss == null);
 		Assert.Equal(-2, GameValues.gv.levelStage);
 		Assert.DoesNotContain("boss", play.Labels);
@@ -66,6 +67,7 @@ public class LevelEndTests
 			Assert.True(Play.Count("EnemyShot_Bolt") > 0, boss);
 			Kill(play, Boss(boss));
 		}
+		play.Do("wait 2");
 		Assert.Equal(-2, GameValues.gv.levelStage);
 	}
 

@@ -64,8 +64,9 @@ public class WeaponTests
 	{
 		Play play = new Play(Play.Save("\"p_ul\":1,\"u_cs\":1,\"cp_cst\":true"));
 		play.StartLevel("Beach 1");
-		CommonBehavior near = Play.Spawn(SpawnController.sc.enemyGreen, 0, 8).GetComponent<CommonBehavior>();
+		// The farther enemy is made first, so the ray cast finds it first.
 		CommonBehavior far = Play.Spawn(SpawnController.sc.enemyGreen, 0, 14).GetComponent<CommonBehavior>();
+		CommonBehavior near = Play.Spawn(SpawnController.sc.enemyGreen, 0, 8).GetComponent<CommonBehavior>();
 		near.health = far.health = 1000;
 		play.Quiet();
 		LineRenderer beam = Play.Player.GetComponent<LineRenderer>();

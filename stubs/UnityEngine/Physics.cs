@@ -66,7 +66,7 @@ namespace UnityEngine
 
 		internal static void Clear() { touching.Clear(); }
 
-		/// <summary>The colliders a ray crosses within maxDistance, nearest first; one it starts inside is left out.</summary>
+		/// <summary>The colliders a ray crosses within maxDistance, in no set order (the order the colliders were made); one it starts inside is left out.</summary>
 		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance)
 		{
 			Vector3 d = direction.normalized;
@@ -80,7 +80,6 @@ namespace UnityEngine
 					&& Slab(origin.z, d.z, min.z, max.z, ref near, ref far) && near >= 0 && near <= maxDistance)
 					hits.Add(new RaycastHit { collider = c, distance = near, point = origin + d * near });
 			}
-			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
 			return hits.ToArray();
 		}
 
