@@ -91,7 +91,7 @@ public class HangarTests
 		play.Do("click Options");
 		Assert.Contains("resolution: 100% (720 x 1280)", play.Labels);
 
-		// A finger held below the sliders, at their height counted from the bottom, saves nothing.
+		// A finger held off the sliders, at their height counted from the bottom, saves nothing.
 		System.IO.File.Delete(play.SaveFile);
 		play.Do("touch 360 387", "wait 0.04", "release", "wait 0.04", "touch 360 710", "wait 0.04", "release", "wait 0.04");
 		Assert.False(System.IO.File.Exists(play.SaveFile));
