@@ -21,7 +21,7 @@ public class WaterAnimator : MonoBehaviour {
 
 	void Awake()
 	{
-		step = 2 * 3.1415927f / periodic;
+		step = 2 * Mathf.PI / periodic;
 		mesh = GetComponent<MeshFilter>().mesh;
 		// Rest heights are kept apart so wave offsets never build up on the mesh.
 		verts0 = mesh.vertices;
@@ -39,7 +39,7 @@ public class WaterAnimator : MonoBehaviour {
 			{
 				// Each row starts shift*π further back, so the crests run diagonally. step spreads
 				// one sine period over eight columns.
-				float rad = (-shiftCount) * 3.1415927f + pos + step * ((j - v) % (periodic));
+				float rad = (-shiftCount) * Mathf.PI + pos + step * ((j - v) % (periodic));
 				//foam
 				float distanceToCenterFactor = (j - v);
 				float rowSizeReal = rowSize;
@@ -72,7 +72,7 @@ public class WaterAnimator : MonoBehaviour {
 	{
 		pos = pos + speed;
 		// Keeps the phase within 0 to 2π.
-		while (pos > 2 * 3.1415927f) { pos = pos - 2 * 3.1415927f; }
+		while (pos > 2 * Mathf.PI) { pos = pos - 2 * Mathf.PI; }
 	}
 
 	public float getPos() {
