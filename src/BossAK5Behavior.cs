@@ -66,7 +66,7 @@ public class BossAK5Behavior : MonoBehaviour
 		fireRateBetween = GameValues.gv.boss_ak5_FireRateBetween;
 		fireRateSecondary = GameValues.gv.boss_ak5_fireRateSecondary;
 		fireRateMissiles = GameValues.gv.boss_ak5_fireRateMissiles;
-		maxRotation = (GameValues.gv.boss_ak5_maxRotation);
+		maxRotation = GameValues.gv.boss_ak5_maxRotation;
 		cb = this.gameObject.GetComponent<CommonBehavior> ();
 		cb.health = GameValues.gv.boss_ak5_health;
 		cb.speed = GameValues.gv.boss_ak5_speed;

@@ -131,7 +131,7 @@ public class EnemyRustyBehavior : MonoBehaviour {
 	{
 		// Push away from whatever caused the death, at 20 to 29 force; Random.Range with ints
 		// excludes the upper bound.
-		float pushFactor = (float)Random.Range(20,30);
+		float pushFactor = Random.Range(20,30);
 		// Torque factor is 0.8 to 1.1 in 0.1 steps.
 		float torqueFactor = 0.1f * Random.Range(8,12);
 		Vector3 dir = other.transform.position - transform.position;

@@ -104,8 +104,8 @@ public class EnemyTriangleContact : MonoBehaviour {
 	void deathTumble(Collider other)
 	{
 		// Unlike the Rusty tumble, the force points toward the collider, at 200 to 299.
-		float pushFactor = (float)Random.Range(200,300);
-		float torqueFactor = (float)Random.Range(400,600);
+		float pushFactor = Random.Range(200,300);
+		float torqueFactor = Random.Range(400,600);
 		Vector3 dir = other.transform.position - transform.position;
 		rigidbody.useGravity = true;
 		rigidbody.AddForce(dir*pushFactor);

@@ -406,7 +406,7 @@ public class GameMenu : MonoBehaviour {
 		for (int i = 0; i < allLevelRects.Length-2; i++)
 		{
 			// With 3 sublevels, i = 7 gives levels[2] = "Jungle" and sublevel 7 % 3 + 1 = 2.
-			string lt = levels [Mathf.FloorToInt ((float)i/(float)sublevels)];
+			string lt = levels [Mathf.FloorToInt ((float)i/sublevels)];
 			//i+1 == sublevel
 			lt += " " + (i%sublevels+1);
 			// unlockedLevel counts playable levels, so index i is playable only while i is below
@@ -872,7 +872,7 @@ public class GameMenu : MonoBehaviour {
 		for(int i = 0; i < levelCount-2; i++)
 		{
 
-			int buttonPos = Mathf.FloorToInt((float)(i%sublevels));
+			int buttonPos = Mathf.FloorToInt(i%sublevels);
 
 
 
@@ -907,7 +907,7 @@ public class GameMenu : MonoBehaviour {
 
 		for(int i = 0; i < upgradesCount-1; i++)
 		{
-			int buttonPos = Mathf.FloorToInt((float)(i%3));
+			int buttonPos = Mathf.FloorToInt(i%3);
 			
 			
 			
@@ -938,9 +938,9 @@ public class GameMenu : MonoBehaviour {
 	{
 		// Splits the row into equal parts with betweenPadding inset on both sides of each button;
 		// with 3 parts each slot is 0.8 / 3 of the width.
-		float relativeWidth = (1.0f - 2*globalPadding)/(float)parts;
+		float relativeWidth = (1.0f - 2*globalPadding)/parts;
 		float relBetweenPad = relativeWidth - 2*betweenPadding;
-		float relativePos = globalPadding + (float)pos*relativeWidth;
+		float relativePos = globalPadding + pos*relativeWidth;
 		return new Rect(mif(w, relativePos+betweenPadding), mif(h, globalPadding+startHeight), mif(w, relBetweenPad), mif(h, height));
 	}
 
@@ -948,8 +948,8 @@ public class GameMenu : MonoBehaviour {
 	private Rect makeButtonRectHP(float startHeight, float height, int pos, int parts)
 	{
 		
-		float relativeWidth = (1.0f - 2*globalPadding)/(float)parts;
-		float relativePos = globalPadding + (float)pos*relativeWidth;
+		float relativeWidth = (1.0f - 2*globalPadding)/parts;
+		float relativePos = globalPadding + pos*relativeWidth;
 		return new Rect(mif(w, relativePos), mif(h, globalPadding+startHeight), mif(w, relativeWidth), mif(h, height));
 	}
 

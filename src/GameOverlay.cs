@@ -497,7 +497,7 @@ public class GameOverlay : MonoBehaviour {
 	/// </summary>
 	void healthChange() {
 		if(pc.health>0) {
-			rHealth=((float)pc.health)/((float)maxHealth);
+			rHealth=(float)pc.health/maxHealth;
 		}
 		else {
 			rHealth=0f;
@@ -514,7 +514,7 @@ public class GameOverlay : MonoBehaviour {
 	/// </summary>
 	void bossHealthChange() {
 		if(bossHealth>0) {
-			rHealthBoss=((float)bossHealth)/((float)maxHealthBoss);
+			rHealthBoss=(float)bossHealth/maxHealthBoss;
 		}
 		else {
 			rHealthBoss=0f;

@@ -610,7 +610,7 @@ void UpdateLength(bool peak)
         {
             // Two extra vertices carry the beam slightly past the hit point. For example, a hit at
             // 7.4 gives 7 + 2 = 9 vertices.
-            laserLength = ((int)Mathf.Round(hits[i].distance)) + 2;
+            laserLength = (int)Mathf.Round(hits[i].distance) + 2;
             laserPosition = new Vector3[laserLength];
             // Damage is applied only on peak frames; frames between peaks only shorten the beam.
             if (peak)
