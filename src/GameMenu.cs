@@ -566,10 +566,6 @@ public class GameMenu : MonoBehaviour {
 		Rect upgradePromptText = makeButtonRect(relPosUPText, 0.3f);
 		Rect okRect = makeButtonRectCW (textPos - rel_btnHeight, 0.1f, 0.2f, 0.8f);
 		//gui text
-		//lvl+1
-		int lvlp1 = SavedValues.sv.getUpgradeValue (upgradePrompt)+1;
-		//upgradeinfo
-		string UpgradeInfo = UpgradeValues.uv.getUpgradeInfo(upgradePrompt);
 		GUI.Label (upgradePromptText, "you beat the campaingn!\nall upgrades have been maxed out and infinite mode has been unlocked" , upgradeTextStyle);
 		//buttons
 		
@@ -650,9 +646,7 @@ public class GameMenu : MonoBehaviour {
 		
 		if(checkSliderReleased2(spdSliderRect))
 		{
-			float fup = spdSliderValue;
-
-			SavedValues.sv.upFromPointer = fup;
+			SavedValues.sv.upFromPointer = spdSliderValue;
 			SavedValues.sv.save();
 		}
 

@@ -959,7 +959,6 @@ private void rechargeHealth()
         if (healthRechargeBuffer >= 1)
         {
             float fl = Mathf.Floor(healthRechargeBuffer);
-            float pd = healthRechargeBuffer - fl;
             int change = Mathf.FloorToInt(healthRechargeBuffer);
             moreHealth(change);
             // Only whole points are moved into health; the fraction stays for the next frames.

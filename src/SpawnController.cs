@@ -122,8 +122,7 @@ public class SpawnController : MonoBehaviour {
                 // third level is a boss level. For example, level 9 gives lsw0 8, world 2, and 8 %
                 // 3 == 2, so it has a boss.
                 int lsw0 = ScenePersistence.sp.selectedLevel - 1;
-                int world = 0;
-                world = Mathf.FloorToInt(lsw0 / 3);
+                int world = Mathf.FloorToInt(lsw0 / 3);
                 this.bossLevel = (lsw0 % 3) == 2;
                 setWaveWait(lsw0);
                 ac.playMusicLevel(world + 1);
@@ -160,7 +159,6 @@ public class SpawnController : MonoBehaviour {
         // delay after which it is assumed that the intro has finished
         yield return new WaitForSeconds(10.0f);
         while (true) {
-            float passedTime = Time.time - startTime;
             waveWait = Mathf.Lerp(waveWait, 0.0f, survivalT);
             yield return new WaitForSeconds(10.0f);
         }
