@@ -34,7 +34,7 @@ public class AudioController : MonoBehaviour
 	private AudioSource audioEnemyExplosion0pu2;
 	private AudioSource audioEnemyExplosion0pu3;
 	private AudioSource audioEnemyExplosion0pu4;
-	private AudioSource AudioEnemyRocketHit0;
+	private AudioSource audioEnemyRocketHit0;
 	private AudioSource audioEnemyShoot;
 	private AudioSource audioPlayerHit0;
 	private AudioSource audioPlayerHit0pu1;
@@ -83,7 +83,7 @@ public class AudioController : MonoBehaviour
 		audioEnemyExplosion0pu2 = makeAudioPitch (clipEnemyExplosion0, volExplosion, 1.2f);
 		audioEnemyExplosion0pu3 = makeAudioPitch (clipEnemyExplosion0, volExplosion, .8f);
 		audioEnemyExplosion0pu4 = makeAudioPitch (clipEnemyExplosion0, volExplosion, .7f);
-		AudioEnemyRocketHit0 = makeAudioPitch (clipEnemyRocketHit0, volExplosion * .6f, 1.3f);
+		audioEnemyRocketHit0 = makeAudioPitch (clipEnemyRocketHit0, volExplosion * .6f, 1.3f);
 		audioEnemyShoot = makeAudioPitch (clipEnemyShoot, .18f * vs, .95f);
 		audioCharge = makeAudioPitch (clipCharge, 1f * vs, 1.57f);
 		audioPlayerHit0 = makeAudioPitch (clipPlayerHit0, .9f, 1.1f);
@@ -193,7 +193,7 @@ public class AudioController : MonoBehaviour
 
 	public void playEnemyRocketHit ()
 	{
-		AudioEnemyRocketHit0.Play ();
+		audioEnemyRocketHit0.Play ();
 	}
 
 	public void playEnemyShoot ()

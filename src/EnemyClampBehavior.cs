@@ -15,9 +15,9 @@ public class EnemyClampBehavior : MonoBehaviour {
 		
 	private float nextFire;
 	
-	private int bsc; //determines position (1-2-3-4)
+	private int burstShot; //determines position (1-2-3-4)
 	
-	private bool rtf;
+	private bool readyToFire;
 	public float clampMaxRotation;
 	public float lockOnMin;
 	
@@ -71,12 +71,12 @@ public class EnemyClampBehavior : MonoBehaviour {
 	
 			Vector3 v = pPos - transform.position;
 	
-			Quaternion rTp = Quaternion.LookRotation(v);
+			Quaternion rotationToPlayer = Quaternion.LookRotation(v);
 			// Zeroing x and z keeps only yaw; the quaternion is not renormalised afterwards.
-			rTp.x = 0; rTp.z = 0;
+			rotationToPlayer.x = 0; rotationToPlayer.z = 0;
 			
 			// clampMaxRotation is degrees per frame, so turn speed depends on frame rate.
-			Quaternion slerpRot = Quaternion.RotateTowards(transform.rotation, rTp, clampMaxRotation);
+			Quaternion slerpRot = Quaternion.RotateTowards(transform.rotation, rotationToPlayer, clampMaxRotation);
 			
 			slerpRot.x = 0; slerpRot.z = 0;
 			
@@ -84,11 +84,11 @@ public class EnemyClampBehavior : MonoBehaviour {
 			
 			float angle = Vector3.Angle(v, transform.forward);
 			
-			// rtf is true while the player lies within lockOnMin degrees of the nose.
+			// readyToFire is true while the player lies within lockOnMin degrees of the nose.
 			if (Mathf.Abs(angle) < lockOnMin) {
-				rtf = true;
+				readyToFire = true;
 			} else { 
-				rtf = false;
+				readyToFire = false;
 			}
 		}
 	}
@@ -102,12 +102,12 @@ public class EnemyClampBehavior : MonoBehaviour {
 			
 			// A burst starts only when aimed, but once started it finishes all four shots even if
 			// aim is lost.
-			if (rtf && bsc == 0) {
-				bsc = 1; 
+			if (readyToFire && burstShot == 0) {
+				burstShot = 1; 
 			}
 			
 			
-			if (bsc > 0) {
+			if (burstShot > 0) {
 				Quaternion shotRotation = transform.rotation * Quaternion.Euler(-90, 0, 0);
 				
 				Instantiate(shotCharge, shotSpawn1.position, shotRotation);
@@ -117,13 +117,13 @@ public class EnemyClampBehavior : MonoBehaviour {
 				
 				// Shots 1-3 wait 1/fireRateBetween; after shot 4 the wait is 1/fireRate and the
 				// burst resets.
-				if (bsc < betweenShots) {
+				if (burstShot < betweenShots) {
 					nextFire = Time.time + 1/fireRateBetween;
-					bsc += 1; 
+					burstShot += 1; 
 				} else {
 					nextFire = Time.time + 1/fireRate;
 					
-					bsc = 0;
+					burstShot = 0;
 				}
 				
 			}

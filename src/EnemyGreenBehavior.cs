@@ -66,11 +66,11 @@ public class EnemyGreenBehavior : MonoBehaviour {
 				if (shotPos <= 4) {
 					nextFire = Time.time + 1/fireRateBetween;
 					
-					sp(shotPos); shotPos++;
+					shootPair(shotPos); shotPos++;
 				} else if (shotPos <= 8) {
 					nextFire = Time.time + 1/fireRateBetween;
 					
-					sp(8 - shotPos); shotPos++;
+					shootPair(8 - shotPos); shotPos++;
 				}
 				
 				// After position 8 the long pause 1/fireRate follows and the sweep restarts at 1.
@@ -79,7 +79,7 @@ public class EnemyGreenBehavior : MonoBehaviour {
 		}
 	}
 	
-	void sp(int pos) {
+	void shootPair(int pos) {
 			
 		cb.shootSound();
 		

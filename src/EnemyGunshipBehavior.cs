@@ -31,7 +31,7 @@ public class EnemyGunshipBehavior : MonoBehaviour {
 	//turning and gunshooting
 	public float maxRotation;
 	public float lockOnMin;					// min angle for shot activation
-	bool rtf;								// ready to fire - detect of player is in crosshairs; T-activates shooting
+	bool readyToFire;						// ready to fire - detect of player is in crosshairs; T-activates shooting
 	Quaternion newRotation;
 	Vector3 newVelocity;
 	
@@ -216,7 +216,7 @@ public class EnemyGunshipBehavior : MonoBehaviour {
 		// set rotation variables
 		float distAngle = Vector3.Angle(dist, transform.forward);
 		// Firing is only allowed while the player lies within lockOnMin degrees of the nose.
-		rtf = Mathf.Abs(distAngle) < lockOnMin;
+		readyToFire = Mathf.Abs(distAngle) < lockOnMin;
 	}
 	
 	void tilt()
@@ -247,7 +247,7 @@ public class EnemyGunshipBehavior : MonoBehaviour {
 	void shoot()
 	{
 		//shoot
-		if (Time.time > nextFire && rtf)
+		if (Time.time > nextFire && readyToFire)
 		{
 			// A burst is three paired shots spaced by fireRateBetween, then one empty trigger that
 			// waits the longer fireRate pause; e.g. fireRate 0.5 gives a 2 s gap.

@@ -50,8 +50,8 @@ public class GameMenu : MonoBehaviour {
 	private int upgradePrompt = 0;
 
 	public float loadingTop = 0.3f;
-	private bool ptws = false;
-	private bool ptws2 = false;
+	private bool pressOnSlider = false;
+	private bool pressOnSlider2 = false;
 
 	string creditsString =
 	"Programming: Jonas Weller" + 
@@ -245,8 +245,8 @@ public class GameMenu : MonoBehaviour {
 		if (submenu < 10) 
 		{
 			//text
-			int Y = mif (w, globalPadding / 2);
-			topBannerRect = new Rect (mif (w, globalPadding), Y, mif (w, 1.0f - 2 * globalPadding), mif (h, 0.1f));
+			int halfPadding = mif (w, globalPadding / 2);
+			topBannerRect = new Rect (mif (w, globalPadding), halfPadding, mif (w, 1.0f - 2 * globalPadding), mif (h, 0.1f));
 			GUI.Label (topBannerRect, topBannerTexts [submenu], topLabelStyle);
 		} 
 		else if (submenu == 11)//loading menu
@@ -261,16 +261,16 @@ public class GameMenu : MonoBehaviour {
 	{
 		//bg
 		//-----------------------
-		int Y = mif (w, globalPadding / 2);
+		int halfPadding = mif (w, globalPadding / 2);
 		if(submenu == 20)
 		{
 			float rel_plain_w = 0.15f;
-			bgRect = new Rect (Y, mif (h, 0.5f - rel_plain_w), w - 2 * Y, mif (h, 2.3f * rel_plain_w));
+			bgRect = new Rect (halfPadding, mif (h, 0.5f - rel_plain_w), w - 2 * halfPadding, mif (h, 2.3f * rel_plain_w));
 		}
 		else if(submenu == 21)
 		{
 			float rel_plain_w = 0.175f;
-			bgRect = new Rect (Y, mif (h, 0.5f - rel_plain_w), w - 2 * Y, mif (h, 2.3f * rel_plain_w));
+			bgRect = new Rect (halfPadding, mif (h, 0.5f - rel_plain_w), w - 2 * halfPadding, mif (h, 2.3f * rel_plain_w));
 		}
 		else if(submenu == 11) //loading
 		{
@@ -280,7 +280,7 @@ public class GameMenu : MonoBehaviour {
 		}
 		else
 		{
-			bgRect = new Rect (Y, Y, w - 2 * Y, h - 2 * Y);
+			bgRect = new Rect (halfPadding, halfPadding, w - 2 * halfPadding, h - 2 * halfPadding);
 		}
 		
 		// No background is drawn during takeoff so the animation stays visible.
@@ -485,24 +485,24 @@ public class GameMenu : MonoBehaviour {
 			//price of upgrade
 			else if(i%3 == 2)
 			{
-				string tmps = string.Empty;
-				int us = i/3;
+				string priceText = string.Empty;
+				int upgradeIndex = i/3;
 				if(upgradeValue >= maxUpgradeValue)
 				{
 					GUI.enabled = false;
-					tmps = "max level";
+					priceText = "max level";
 				}
-				else if(UpgradeValues.uv.getUpgradePrice(upgradeValue, us) > SavedValues.sv.money)
+				else if(UpgradeValues.uv.getUpgradePrice(upgradeValue, upgradeIndex) > SavedValues.sv.money)
 				{
 					GUI.enabled = false;
-					tmps = UpgradeValues.uv.getUpgradePrice(upgradeValue, us)+"$";
+					priceText = UpgradeValues.uv.getUpgradePrice(upgradeValue, upgradeIndex)+"$";
 				} 
 				else
 				{
-					tmps = UpgradeValues.uv.getUpgradePrice(upgradeValue, us)+"$";
+					priceText = UpgradeValues.uv.getUpgradePrice(upgradeValue, upgradeIndex)+"$";
 				}
 
-				if(GUI.Button(allUpgradeRects[i], tmps ))
+				if(GUI.Button(allUpgradeRects[i], priceText ))
 				{
 					// Stores the upgrade index, not the cell index, for the confirmation prompt to
 					// read.
@@ -537,8 +537,8 @@ public class GameMenu : MonoBehaviour {
 		//lvl+1
 		int lvlp1 = SavedValues.sv.getUpgradeValue (upgradePrompt)+1;
 		//upgradeinfo
-		string UpgradeInfo = UpgradeValues.uv.getUpgradeInfo(upgradePrompt);
-		GUI.Label (upgradePromptText, "Upgrade " + upgradeStrings [upgradePrompt] + " to Level " + lvlp1 + "?" +"\n("+UpgradeInfo+")", upgradeTextStyle);
+		string upgradeInfo = UpgradeValues.uv.getUpgradeInfo(upgradePrompt);
+		GUI.Label (upgradePromptText, "Upgrade " + upgradeStrings [upgradePrompt] + " to Level " + lvlp1 + "?" +"\n("+upgradeInfo+")", upgradeTextStyle);
 		//buttons
 
 		if (GUI.Button (okRect, "OK")) 
@@ -698,7 +698,7 @@ public class GameMenu : MonoBehaviour {
 		{
 			if(sliderRect.Contains(new Vector2(Input.GetTouch(0).position.x, h-Input.GetTouch(0).position.y)))
 			{
-				ptws = true;
+				pressOnSlider = true;
 			}			
 		}
 		if(Input.GetMouseButton(0))
@@ -707,17 +707,17 @@ public class GameMenu : MonoBehaviour {
 			// left, so y is flipped using the screen height.
 			if(sliderRect.Contains(new Vector2(Input.mousePosition.x, h-Input.mousePosition.y)))
 			{
-				ptws = true;
+				pressOnSlider = true;
 			}			
 		}
-		if(ptws)
+		if(pressOnSlider)
 		{
 			if(Input.touchCount == 0)
 			{
 				if( !Input.GetMouseButton(0))
 				{
 					returns = true;
-					ptws = false;
+					pressOnSlider = false;
 				}
 
 			}
@@ -729,10 +729,10 @@ public class GameMenu : MonoBehaviour {
 	private void fillButtons_survival()
 	{
 		float rel_btnHeight = 0.1f;
-		float depstw = 0.02f;
-		float spacer = depstw;
+		float rowSpacing = 0.02f;
+		float spacer = rowSpacing;
 		//size
-		float cevrw = rel_btnHeight;
+		float rowHeight = rel_btnHeight;
 
 
 		//percentage
@@ -741,19 +741,19 @@ public class GameMenu : MonoBehaviour {
 
 
 		Rect maxTimeRect = makeButtonRect (spacer, rel_btnHeight);
-		spacer += cevrw + depstw;
+		spacer += rowHeight + rowSpacing;
 
 		Rect rect_level1 = makeButtonRectCW (spacer, rel_btnHeight, sw_start, sw_end);
-		spacer += cevrw + depstw;
+		spacer += rowHeight + rowSpacing;
 
 		Rect rect_level2 = makeButtonRectCW (spacer, rel_btnHeight, sw_start, sw_end);
-		spacer += cevrw + depstw;
+		spacer += rowHeight + rowSpacing;
 
 		Rect rect_level3 = makeButtonRectCW (spacer, rel_btnHeight, sw_start, sw_end);
-		spacer += cevrw + depstw;
+		spacer += rowHeight + rowSpacing;
 
 		Rect rect_level4 = makeButtonRectCW (spacer, rel_btnHeight, sw_start, sw_end);
-		spacer += 2* cevrw + depstw;
+		spacer += 2* rowHeight + rowSpacing;
 
 		Rect rect_back = makeButtonRect(spacer, rel_btnHeight);
 
@@ -802,24 +802,24 @@ public class GameMenu : MonoBehaviour {
 		{
 			if(sliderRect.Contains(new Vector2(Input.GetTouch(0).position.x, h-Input.GetTouch(0).position.y)))
 			{
-				ptws2 = true;
+				pressOnSlider2 = true;
 			}			
 		}
 		if(Input.GetMouseButton(0))
 		{
 			if(sliderRect.Contains(new Vector2(Input.mousePosition.x, h-Input.mousePosition.y)))
 			{
-				ptws2 = true;
+				pressOnSlider2 = true;
 			}			
 		}
-		if(ptws2)
+		if(pressOnSlider2)
 		{
 			if(Input.touchCount == 0)
 			{
 				if( !Input.GetMouseButton(0))
 				{
 					returns = true;
-					ptws2 = false;
+					pressOnSlider2 = false;
 				}
 				
 			}

@@ -567,8 +567,8 @@ public class GameOverlay : MonoBehaviour {
 			return true;
 		
 		bool res=false;
-		bool ary=y<yHalf;
-		if(lastTouchTop && ary || !lastTouchTop && !ary) {
+		bool touchTop=y<yHalf;
+		if(lastTouchTop && touchTop || !lastTouchTop && !touchTop) {
 			res=true;
 		}
 		return res;

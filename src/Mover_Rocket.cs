@@ -43,12 +43,12 @@ public class Mover_Rocket : MonoBehaviour
 		//set time at spawn so we know when to exit the loop
 		spawnTime = Time.time;
 
-		GameObject target = GameObject.FindGameObjectWithTag("Player");
-		Vector3 bestTargetPosition = target.transform.eulerAngles;
+		GameObject player = GameObject.FindGameObjectWithTag("Player");
+		Vector3 playerAngles = player.transform.eulerAngles;
 		
 		// Starts with the player's yaw only, so the missile launches in the direction the ship
 		// faces.
-		rigidbody.rotation = Quaternion.Euler (0, bestTargetPosition.y, 0);
+		rigidbody.rotation = Quaternion.Euler (0, playerAngles.y, 0);
 
 
 	}

@@ -150,12 +150,12 @@ private void initGameValues()
 void Update()
 {
     // levelStage drives the mode: 0 is the intro, 1 runs setMainGameValues for a single frame
-    // until mgvSet is true, -2 is the win sequence, and anything else is normal play.
+    // until mainGameValuesSet is true, -2 is the win sequence, and anything else is normal play.
     if (GameValues.gv != null && GameValues.gv.levelStage == 0)
     {
         introUpdate();
     }
-    else if (GameValues.gv != null && GameValues.gv.levelStage == 1 && !mgvSet)
+    else if (GameValues.gv != null && GameValues.gv.levelStage == 1 && !mainGameValuesSet)
     {
         setMainGameValues();
     }
@@ -176,7 +176,7 @@ private void setMainGameValues()
     enableLineRenderer(SavedValues.sv.upgrade_chargeShot > 0);
     setTimeScale(true);
 
-    mgvSet = true;
+    mainGameValuesSet = true;
 }
 
 //--------------------------------------UPDATES-------------------------------------------
@@ -241,13 +241,13 @@ private void gameUpdate()
     }
 
     // Each qualifying press restarts the countdown at pauseCountDown (0.3 s). About 0.3 s after
-    // the last press, pcd drops to zero or below and the game pauses.
-    if (resume) pcd = pauseCountDown;
-    else pcd -= Time.deltaTime;
+    // the last press, pauseTimeLeft drops to zero or below and the game pauses.
+    if (resume) pauseTimeLeft = pauseCountDown;
+    else pauseTimeLeft -= Time.deltaTime;
 
     // Weapons fire only while running. When paused, timeScale is 0 and the cooldowns based on
     // Time.time also stop.
-    if (pcd > 0)
+    if (pauseTimeLeft > 0)
     {
         setTimeScale(true);
         ShootBolt();
@@ -570,8 +570,8 @@ void shootChargeAF()
 void enableLineRenderer(bool e)
 {
     // Cached so the LineRenderer is switched only when the state changes.
-    if (lre == e) return;
-    lre = e;
+    if (lineRendererEnabled == e) return;
+    lineRendererEnabled = e;
     lineRenderer.enabled = e;
 }
 
@@ -981,7 +981,7 @@ private LineRenderer lineRenderer; //The reference to the linerenderer
 public Color color = Color.red;
 private Vector3 currentVelocity;
 
-bool lre = false;
+bool lineRendererEnabled = false;
 bool resume = false;
 bool resumeLast = false;
 
@@ -995,11 +995,11 @@ float pauseCountDown = 0.3f;
 /// <summary>
 /// Starts above zero so the first frames run unpaused before any touch.
 /// </summary>
-float pcd = 1f;
+float pauseTimeLeft = 1f;
 float lastChargeShot = 0f;
 bool winAtCenter = false;
 bool introAtStart = false;
-bool mgvSet = false;
+bool mainGameValuesSet = false;
 bool rocketActive = false;
 bool chargeActive = false;
 

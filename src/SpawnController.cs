@@ -39,7 +39,7 @@ public class SpawnController : MonoBehaviour {
     /// <summary>
     /// Which slot of lastSpawn the next pick is written to. It flips between 0 and 1.
     /// </summary>
-    int lsp;
+    int lastSpawnSlot;
     private GameValues gv;
     private AudioController ac;
     private float startTime;
@@ -560,15 +560,15 @@ public class SpawnController : MonoBehaviour {
             }
             // Writes the pick into the current slot, then flips. When both slots hold the same
             // type, the next call must pick another.
-            lastSpawn[lsp] = enemyIndex;
-            if (lsp == 0)
-                lsp = 1;
-            else if (lsp == 1)
-                lsp = 0;
+            lastSpawn[lastSpawnSlot] = enemyIndex;
+            if (lastSpawnSlot == 0)
+                lastSpawnSlot = 1;
+            else if (lastSpawnSlot == 1)
+                lastSpawnSlot = 0;
             // Types 5 and up also fill the other slot, which forces a different type on the very
             // next wave.
             if (enemyIndex >= 5) //some "equal surviving" for enemies othen than small triangle and suicide bot
-                lastSpawn[lsp] = enemyIndex;
+                lastSpawn[lastSpawnSlot] = enemyIndex;
         }
         return enemyIndex;
     }
@@ -609,15 +609,15 @@ public class SpawnController : MonoBehaviour {
 
     // equivalent to UnityEngine.Random.Range, but for floats
     private float frr (float min, float max) {
-        float r3 = min;
+        float r = min;
         if (max > min) {
-            r3 = Random.value * (max - min);
-            r3 += (min);
+            r = Random.value * (max - min);
+            r += min;
         } else if (max < min) {
-            r3 = Random.value * (min - max);
-            r3 += (max);
+            r = Random.value * (min - max);
+            r += max;
         }
-        return r3;
+        return r;
     }
 
 }

@@ -95,18 +95,18 @@ public class SuicideBotContact : MonoBehaviour
 	}
 
 	private void deathTumble(Collider other) {
-		int forceMin = Random.Range (200, 300);
-		int torqueMin = Random.Range (400, 600);
+		int force = Random.Range (200, 300);
+		int torque = Random.Range (400, 600);
 
 		// Points from the bot toward whatever hit it, and the push grows with that distance.
 		Vector3 explosionDir = other.transform.position - transform.position;
 		Debug.Log ("explosionDir: " + explosionDir.x + " / " + explosionDir.y + " / " + explosionDir.z);
 		rigidbody.useGravity = true;
-		rigidbody.AddForce (explosionDir * forceMin);
+		rigidbody.AddForce (explosionDir * force);
 
 		// The y part is dropped so the tumble spins only about x and z, with x damped to a fifth.
 		Vector3 torqueDir = new Vector3 (explosionDir.x * 0.2f, 0, explosionDir.z);
-		rigidbody.AddTorque (-torqueDir * torqueMin, ForceMode.Impulse);
+		rigidbody.AddTorque (-torqueDir * torque, ForceMode.Impulse);
 	}
 
 	private void adjustDarkness() {

@@ -170,20 +170,20 @@ public class TerrainController : MonoBehaviour {
 		// Keeps only the current tile and the one behind it active. The rest are disabled.
 		for(int i=0; i<terrains.Count; i++) {
 			if(i == currentTerrain) {
-				sa(i, true);
+				setTerrainActive(i, true);
 				if(i > 0) {
-					sa(i-1, true);
+					setTerrainActive(i-1, true);
 				}
 			}
 			else {
-				sa(i,false);
+				setTerrainActive(i,false);
 			}
 		}
 	}
 	
-	private void sa(int i, bool a) {
-		if(terrains[i].activeSelf!=a) {
-			terrains [i].SetActive (a);
+	private void setTerrainActive(int i, bool active) {
+		if(terrains[i].activeSelf!=active) {
+			terrains [i].SetActive (active);
 		}
 	}
 	
