@@ -122,16 +122,16 @@ public class BossAK5Behavior : MonoBehaviour
 			} else if (posX > 8) {
 				vFactorLR += .5f;
 			} else {
-				vFactorLR += frr (-.3f, .3f);
+				vFactorLR += randomRange (-.3f, .3f);
 			}
 			nextRandomLRchange = Time.time + 2f;
 		}
 		// but check for difficulties first (to near the boundary)
 		if (posX < -boundaryX + xBuffer) {
-			vFactorLR = frr (-.6f, -.3f);
+			vFactorLR = randomRange (-.6f, -.3f);
 		}
 		if (posX > boundaryX - xBuffer) {
-			vFactorLR = frr (.3f, .6f);
+			vFactorLR = randomRange (.3f, .6f);
 		}
 		// cap both vFactors
 		vFactorLR = Mathf.Clamp (vFactorLR, -1, 1);
@@ -283,7 +283,7 @@ public class BossAK5Behavior : MonoBehaviour
 	}
 
 	// random utility functions
-	private int rrNoRepeat (int min, int max)
+	private int randomRangeNoRepeat (int min, int max)
 	{
 		int r = Random.Range (min, max);
 		while (r == lastr) {
@@ -321,7 +321,7 @@ public class BossAK5Behavior : MonoBehaviour
 		}
 	}
 
-	private float frr (float min, float max)
+	private float randomRange (float min, float max)
 	{
 		// random float between two values, order irrelevant
 		float r = min;

@@ -112,7 +112,7 @@ public class BossGunshipBehavior : MonoBehaviour
 			} else if (posX > 8) {
 				vFactorLR += .5f;
 			} else {
-				vFactorLR += frr (-.3f, .3f);
+				vFactorLR += randomRange (-.3f, .3f);
 			}
 			// The drift is re-rolled every 0.8 seconds, faster than AK5's 2.
 			nextRandomLRchange = Time.time + .8f;
@@ -120,10 +120,10 @@ public class BossGunshipBehavior : MonoBehaviour
 		// but check for difficulties first (to near the boundary)
 		if (posX < -boundaryX + xBuffer) {
 			// The bounce-back speed is 0.3 to 1.0, up to the full clamp.
-			vFactorLR = frr (-1.0f, -.3f);
+			vFactorLR = randomRange (-1.0f, -.3f);
 		}
 		if (posX > boundaryX - xBuffer) {
-			vFactorLR = frr (.3f, 1.0f);
+			vFactorLR = randomRange (.3f, 1.0f);
 		}
 		// cap both vFactors
 		vFactorLR = Mathf.Clamp (vFactorLR, -1, 1);
@@ -257,7 +257,7 @@ public class BossGunshipBehavior : MonoBehaviour
 	}
 
 	// random utility functions
-	private int rrNoRepeat (int min, int max)
+	private int randomRangeNoRepeat (int min, int max)
 	{
 		// Max is exclusive; if the only value in range equals lastr, this loop never ends.
 		int r = Random.Range (min, max);
@@ -302,7 +302,7 @@ public class BossGunshipBehavior : MonoBehaviour
 		}
 	}
 
-	private float frr (float min, float max)
+	private float randomRange (float min, float max)
 	{
 		// random float between two values, order irrelevant
 		float r = min;

@@ -125,7 +125,7 @@ public class BossJetBehavior : MonoBehaviour {
 			} else if (myX > 8) {
 				vFactorLR += 0.5f;
 			} else {
-				vFactorLR += frr(-0.3f, 0.3f);
+				vFactorLR += randomRange(-0.3f, 0.3f);
 			}
 			
 			nextRandomLRchange = Time.time + 1.5f;
@@ -133,8 +133,8 @@ public class BossJetBehavior : MonoBehaviour {
 		
 		// Inside 2 units of the ±6 boundary a fresh random drift is forced each step, overriding
 		// the timed change; negative drift is chosen near the left edge.
-		if (myX < -boundaryX + xBuffer) vFactorLR = frr(-1, -0.3f);
-		if (myX > boundaryX - xBuffer) vFactorLR = frr(0.3f, 1);
+		if (myX < -boundaryX + xBuffer) vFactorLR = randomRange(-1, -0.3f);
+		if (myX > boundaryX - xBuffer) vFactorLR = randomRange(0.3f, 1);
 		
 		vFactorLR = Mathf.Clamp(vFactorLR, -1, 1);
 		
@@ -244,7 +244,7 @@ public class BossJetBehavior : MonoBehaviour {
 		rigidbody.velocity = goingDown * 2f;
 	}
 	
-	int rrNoRepeat (int min, int max) {
+	int randomRangeNoRepeat (int min, int max) {
 		int i = UnityEngine.Random.Range(min, max);
 		// Needs max - min of at least 2 once lastr is set, otherwise this loop never ends.
 		while(i == lastr) {
@@ -281,7 +281,7 @@ public class BossJetBehavior : MonoBehaviour {
 	/// <summary>
 	/// Random value between min and max in either argument order; equal bounds return min.
 	/// </summary>
-	float frr(float min, float max) {
+	float randomRange(float min, float max) {
 		float f = min;
 		if (max > min) {
 			f = UnityEngine.Random.value;

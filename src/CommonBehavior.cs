@@ -170,8 +170,8 @@ public class CommonBehavior : MonoBehaviour {
 	}
 	
 	void deathTumble(Vector3 hitPoint) {
-		float force = rrf(dt_forceMin, dt_forceMax);
-		float torque = rrf(dt_torqueMin, dt_torqueMax);
+		float force = randomRange(dt_forceMin, dt_forceMax);
+		float torque = randomRange(dt_torqueMin, dt_torqueMax);
 		
 		// Force pushes away from the hit point; torque uses only 20% of the x offset.
 		Vector3 delta = hitPoint - transform.position;
@@ -203,7 +203,7 @@ public class CommonBehavior : MonoBehaviour {
 		SpawnController.sc.bossDied(bossNumber);
 	}
 	
-	float rrf(float min, float max) { //range random function
+	float randomRange(float min, float max) { //range random function
 		float f = UnityEngine.Random.value; //handles min > max
 		if (max > min) {
 			f = f * (max - min);

@@ -163,7 +163,7 @@ public class EnemyGunshipBehavior : MonoBehaviour {
 			}
 			else
 			{
-				vFactorLR += frr(-0.3f,0.3f);
+				vFactorLR += randomRange(-0.3f,0.3f);
 			}
 			nextRandomLRchange = Time.time + 0.4f;
 		}
@@ -313,7 +313,7 @@ public class EnemyGunshipBehavior : MonoBehaviour {
 	/// Uniform random float between the two bounds in either order; returns min when they are
 	/// equal.
 	/// </summary>
-	float frr(float min, float max)
+	float randomRange(float min, float max)
 	{
 		float result = min;
 		if(max > min)

@@ -342,7 +342,7 @@ public class SpawnController : MonoBehaviour {
 
     private IEnumerator spawnSuicideBots (int n) {
         //position enemies around x axis symmetrically
-        float spwnX = frr(-spawnXRange, spawnXRange);
+        float spwnX = randomRange(-spawnXRange, spawnXRange);
         Vector3 spawnPos = new Vector3(spwnX, 0, spawnZ);
         Quaternion spawnRot = Quaternion.identity;
         spawnRot.y += 180;
@@ -363,7 +363,7 @@ public class SpawnController : MonoBehaviour {
         if (n > 2 && n % 2 == 1) {
             //pos "central" enemy
             float maxRight = spawnXRange - (n / 2 * shipDist); //the "centre" of the squadron workds as a middle point instead of left point
-            float spwnX = frr(-maxRight, maxRight);
+            float spwnX = randomRange(-maxRight, maxRight);
             Vector3 spawnPos = new Vector3(spwnX, -0.2f, spawnZ);
             Quaternion spawnRot = Quaternion.identity;
             spawnRot.y += 180;
@@ -384,7 +384,7 @@ public class SpawnController : MonoBehaviour {
 
         } else { // even number of ships in squadron
                  //position enemies around x axis symmetrically
-            float spwnX = frr(-spawnXRange, spawnXRange);
+            float spwnX = randomRange(-spawnXRange, spawnXRange);
             Vector3 spawnPos = new Vector3(spwnX, -0.2f, spawnZ);
             Quaternion spawnRot = Quaternion.identity;
             spawnRot.y += 180;
@@ -402,7 +402,7 @@ public class SpawnController : MonoBehaviour {
 
     private IEnumerator spawnEnemyGreen (int n) {
         //position enemies around x axis symmetrically
-        float spwnX = frr(-spawnXRange, spawnXRange);
+        float spwnX = randomRange(-spawnXRange, spawnXRange);
         Vector3 spawnPos = new Vector3(spwnX, 0, spawnZ);
         Quaternion spawnRot = Quaternion.identity;
         spawnRot.y += 180;
@@ -420,7 +420,7 @@ public class SpawnController : MonoBehaviour {
     private IEnumerator spawnEnemyHelidrone (int n) {
         //position enemies around x axis symmetrically
         float spwnShift = 2.5f;
-        float spwnX = frr(-spawnXRange, spawnXRange);
+        float spwnX = randomRange(-spawnXRange, spawnXRange);
         // Helidrones spawn spwnShift closer along z than the other enemies.
         Vector3 spawnPos = new Vector3(spwnX, 0, spawnZ - spwnShift);
         Quaternion spawnRot = Quaternion.identity;
@@ -438,7 +438,7 @@ public class SpawnController : MonoBehaviour {
 
     private IEnumerator spawnEnemyClamp (int n) {
         //position enemies around x axis symmetrically
-        float spwnX = frr(-spawnXRange, spawnXRange);
+        float spwnX = randomRange(-spawnXRange, spawnXRange);
         Vector3 spawnPos = new Vector3(spwnX, 0, spawnZ);
         Quaternion spawnRot = Quaternion.identity;
         spawnRot.y += 180;
@@ -455,7 +455,7 @@ public class SpawnController : MonoBehaviour {
 
     private IEnumerator spawnEnemyRocketdrone (int n) {
         //position enemies around x axis symmetrically
-        float spwnX = frr(-spawnXRange, spawnXRange);
+        float spwnX = randomRange(-spawnXRange, spawnXRange);
         Vector3 spawnPos = new Vector3(spwnX, 0, spawnZ);
         Quaternion spawnRot = Quaternion.identity;
         spawnRot.y += 180;
@@ -473,7 +473,7 @@ public class SpawnController : MonoBehaviour {
     private IEnumerator spawnEnemyFrigate (int n) {
         //cannot use full range 
         float limitedXRange = spawnXRange - 3;
-        float spwnX = frr(-limitedXRange, limitedXRange);
+        float spwnX = randomRange(-limitedXRange, limitedXRange);
         Vector3 spawnPos = new Vector3(spwnX, -0.2f, spawnZ);
         Quaternion spawnRot = Quaternion.identity;
         spawnRot.y += 180;
@@ -490,7 +490,7 @@ public class SpawnController : MonoBehaviour {
 
     private IEnumerator spawnEnemyGunship (int n) {
         //position enemies around x axis symmetrically
-        float spwnX = frr(-spawnXRange, spawnXRange);
+        float spwnX = randomRange(-spawnXRange, spawnXRange);
         Vector3 spawnPos = new Vector3(spwnX, 0, spawnZ);
         Quaternion spawnRot = Quaternion.identity;
         spawnRot.y += 180;
@@ -608,7 +608,7 @@ public class SpawnController : MonoBehaviour {
     }
 
     // equivalent to UnityEngine.Random.Range, but for floats
-    private float frr (float min, float max) {
+    private float randomRange (float min, float max) {
         float r = min;
         if (max > min) {
             r = Random.value * (max - min);
