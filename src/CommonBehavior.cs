@@ -98,7 +98,7 @@ public class CommonBehavior : MonoBehaviour {
 			hitBoss = true;
 		}
 		if (other.tag == "Shot_Rocket") {
-			Mover_Rocket rocket = (Mover_Rocket)other.GetComponent(typeof(Mover_Rocket));
+			Mover_Rocket rocket = other.GetComponent<Mover_Rocket>();
 			// A rocket already marked dead deals no damage, so one rocket cannot hit twice.
 			if (!rocket.dead) {
 				rocket.destroyRocket();

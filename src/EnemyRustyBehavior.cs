@@ -76,7 +76,7 @@ public class EnemyRustyBehavior : MonoBehaviour {
 				}
 				if(other.tag == "Shot_Rocket")
 				{
-					Mover_Rocket mr = (Mover_Rocket)other.GetComponent(typeof(Mover_Rocket));
+					Mover_Rocket mr = other.GetComponent<Mover_Rocket>();
 					if(!mr.dead)
 					{
 						mr.destroyRocket ();

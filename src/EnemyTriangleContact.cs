@@ -51,7 +51,7 @@ public class EnemyTriangleContact : MonoBehaviour {
 				}
 				if(other.tag == "Shot_Rocket")
 				{
-					Mover_Rocket mr = (Mover_Rocket)other.GetComponent(typeof(Mover_Rocket));
+					Mover_Rocket mr = other.GetComponent<Mover_Rocket>();
 					if(!mr.dead)
 					{
 						mr.destroyRocket ();

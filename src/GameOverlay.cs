@@ -168,7 +168,7 @@ public class GameOverlay : MonoBehaviour {
 		
 		gv=GameObject.FindGameObjectWithTag("GameValues").GetComponent<GameValues>();
 		player=GameObject.FindGameObjectWithTag("Player");
-		pc=(PlayerController)player.GetComponent(typeof(PlayerController));
+		pc=player.GetComponent<PlayerController>();
 		maxHealth=gv.getPlayerHealth();
 		
 		// Levels numbered 100 and above are survival rounds. They show elapsed time instead of

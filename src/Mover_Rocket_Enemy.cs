@@ -147,7 +147,7 @@ public class Mover_Rocket_Enemy : MonoBehaviour
 			
 			if (other.tag == "Shot_Rocket")
 			{
-				Mover_Rocket mr = (Mover_Rocket)other.GetComponent(typeof(Mover_Rocket));
+				Mover_Rocket mr = other.GetComponent<Mover_Rocket>();
 				// A player rocket deals damage only while it is alive, so a dying rocket's trail
 				// cannot hit twice.
 				if (!mr.dead)

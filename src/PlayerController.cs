@@ -619,12 +619,12 @@ void UpdateLength(bool peak)
                 {
                     if (hits[i].collider.tag == "EnemyShot_Rocket")
                     {
-                        Mover_Rocket_Enemy rm = (Mover_Rocket_Enemy)hits[i].collider.gameObject.GetComponent(typeof(Mover_Rocket_Enemy));
+                        Mover_Rocket_Enemy rm = hits[i].collider.gameObject.GetComponent<Mover_Rocket_Enemy>();
                         if (rm != null) rm.laserHit(hits[i].point);
                     }
                     else
                     {
-                        CommonBehavior cb = (CommonBehavior)hits[i].collider.gameObject.GetComponent(typeof(CommonBehavior));
+                        CommonBehavior cb = hits[i].collider.gameObject.GetComponent<CommonBehavior>();
                         if (cb != null) cb.laserHit(hits[i].point);
                     }
                 }
@@ -823,7 +823,7 @@ private void OnTriggerEnter(Collider other)
 
             Instantiate(explosionHit, other.transform.position, other.transform.rotation);
 
-            Mover_Rocket_Enemy rocket = (Mover_Rocket_Enemy)other.GetComponent(typeof(Mover_Rocket_Enemy));
+            Mover_Rocket_Enemy rocket = other.GetComponent<Mover_Rocket_Enemy>();
 
             // A rocket already marked dead deals no damage, so it cannot hit twice.
             if (!rocket.dead)

@@ -43,7 +43,7 @@ public class SuicideBotContact : MonoBehaviour
 				}
 				
 				if (other.tag == "Shot_Rocket") {
-					Mover_Rocket rocket = (Mover_Rocket)other.GetComponent(typeof(Mover_Rocket));
+					Mover_Rocket rocket = other.GetComponent<Mover_Rocket>();
 					// A rocket already marked dead is ignored, so one rocket cannot be counted
 					// twice.
 					if(!rocket.dead) {
